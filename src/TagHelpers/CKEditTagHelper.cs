@@ -80,6 +80,10 @@ namespace GBFilesClient.TagHelpers
             {
                 builder.Attributes.Add("Name", Name);
             }
+            if (!string.IsNullOrEmpty(Id))
+            {
+                builder.Attributes.Add("Id", Id);
+            }
 
             // The marker attribute is always added, even without a token or name.
             builder.Attributes.Add("data-ckediter", "true");
