@@ -102,8 +102,6 @@ namespace GBFilesClient.Tests
         [Fact]
         public void ChangeTokenRefusesNullTokens()
         {
-            App();
-
             Assert.Equal("token", Assert.Throws<ArgumentNullException>(() => GBFileClient.ChangeToken(null, "new")).ParamName);
             Assert.Equal("newToken", Assert.Throws<ArgumentNullException>(() => GBFileClient.ChangeToken("old", null)).ParamName);
         }
