@@ -104,12 +104,12 @@ namespace GBFilesClient
         public static Microsoft.AspNetCore.Html.HtmlString RenderFilesClientScripts(this RazorPageBase razorPage, bool IsAutoInclude = true)
         {
 
-            var _2fileMana = IsIncludeFileManage(razorPage, IsAutoInclude);
-            var _2CKEdit = IsIncludeCKEdit(razorPage, IsAutoInclude);
+            var includeFileManage = IsIncludeFileManage(razorPage, IsAutoInclude);
+            var includeCKEdit = IsIncludeCKEdit(razorPage, IsAutoInclude);
 
             var html = "";
             html += "<script src='" + Config?.FileServer + "/FileManage.js'></script>\r\n";
-            if (_2CKEdit)
+            if (includeCKEdit)
             {
                 html += "<script src='/ckeditor/ckeditor.js'></script>\r\n";
             }
