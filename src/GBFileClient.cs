@@ -39,8 +39,7 @@ namespace GBFilesClient
                 var resp = client.GetAsync(fullpath).Result;
                 var json = resp.Content.ReadAsStringAsync().Result;
 
-                var result = JsonConvert.DeserializeObject<T>(json);
-                return result;
+                return JsonConvert.DeserializeObject<T>(json);
             }
         }
 
@@ -60,8 +59,7 @@ namespace GBFilesClient
             ArgumentNullException.ThrowIfNull(Extensions.Config, nameof(Extensions) + "." + nameof(Extensions.Config));
 
             var path = $"{Extensions.Config.FileServer}/ChangeToken";
-            var res = Get<ChangeTokenResponseModel>(path, new { token, newToken });
-            return res;
+            return Get<ChangeTokenResponseModel>(path, new { token, newToken });
         }
 
 
